@@ -1,0 +1,4 @@
+public interface IAddHundredThousand
+{
+    void AddHundredThousand();
+}

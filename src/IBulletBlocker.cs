@@ -1,0 +1,4 @@
+public interface IBulletBlocker
+{
+    void BulletBlock();
+}

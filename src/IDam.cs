@@ -1,0 +1,4 @@
+public interface IDam
+{
+    void Dam(float damageAmount, string typeOfDamage);
+}

@@ -1,0 +1,4 @@
+public interface IEnemyEliminated
+{
+    void EnemyEliminated(float pointsToAdd);
+}

@@ -1,0 +1,4 @@
+public interface ILoadNextLevel
+{
+    void LoadNextLevel();
+}

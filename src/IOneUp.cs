@@ -1,0 +1,4 @@
+public interface IOneUp
+{
+    void OneUp();
+}

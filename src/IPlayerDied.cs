@@ -1,0 +1,4 @@
+public interface IPlayerDied
+{
+    void PlayerDied();
+}

@@ -1,0 +1,4 @@
+public interface ISpawn
+{
+    void Spawn();
+}

@@ -1,0 +1,4 @@
+public interface ISpecialTurnOff
+{
+    void SpecialOff();
+}

@@ -1,0 +1,4 @@
+public interface IStopHunt
+{
+    void StopHunt();
+}

@@ -18,8 +18,6 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetInteger(string name, int value) => parameters[name] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out object value) && (bool)value;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out object value) ? (int)value : 0;
 
         void Update()
         {

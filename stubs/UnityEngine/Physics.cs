@@ -23,7 +23,7 @@ namespace UnityEngine
         public void AddTorque(float torque) => this.torque += torque;
     }
 
-    public class Collider2D : Behaviour
+    public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
         public Vector2 offset;
@@ -45,11 +45,7 @@ namespace UnityEngine
             }
         }
 
-        internal virtual (Vector2 min, Vector2 max) Box()
-        {
-            Vector3 centre = transform.TransformPoint(offset);
-            return (centre, centre);
-        }
+        internal abstract (Vector2 min, Vector2 max) Box();
     }
 
     public class BoxCollider2D : Collider2D
@@ -68,7 +64,6 @@ namespace UnityEngine
     {
         /// <summary>The other collider.</summary>
         public Collider2D collider;
-        public GameObject gameObject => collider.gameObject;
     }
 
     public struct RaycastHit2D

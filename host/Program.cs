@@ -11,6 +11,7 @@ public static class Program
     public static void Main(string[] args)
     {
         Scenes.Start(args.Length > 0 ? args[0] : "Level1");
+        Engine.Frame();
         Show();
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -29,6 +30,7 @@ public static class Program
     static void Run(string[] words)
     {
         int frames = 1;
+        string scene = SceneManager.GetActiveScene().name;
         try
         {
             switch (words[0])
@@ -39,12 +41,12 @@ public static class Program
                     Input.SetAxis(words[1], Number(words[2]));
                     Engine.Frame();
                     Input.SetAxis(words[1], 0f);
-                    return;
+                    frames = 0;
+                    break;
                 case "key": Input.PressKey(words[1]); break;
                 case "click": GameObject.Find(words[1]).SendMessage(words[2]); break;
                 case "wait": frames = (int)Math.Round(Number(words[1]) * Engine.frameRate); break;
-                // One frame loads the scene, the next starts its scripts.
-                case "scene": SceneManager.LoadScene(words[1]); frames = 2; break;
+                case "scene": SceneManager.LoadScene(words[1]); break;
                 default: throw new ArgumentException(words[0]);
             }
         }
@@ -54,6 +56,11 @@ public static class Program
             return;
         }
         for (int i = 0; i < frames; i++)
+        {
+            Engine.Frame();
+        }
+        // A scene that was just loaded shows once its scripts have started, a frame later.
+        if (SceneManager.GetActiveScene().name != scene)
         {
             Engine.Frame();
         }

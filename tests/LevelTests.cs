@@ -68,6 +68,7 @@ public class LevelTests : GameTest
     public void CameraFollowsThePlayerInsideTheWalls()
     {
         StartLevel();
+        Immune();
         Hold("Horizontal", 1f, 0.5f);
         Play(1f);
         Assert.Equal(PlayerX, Find("MainCam").transform.position.x, 0.1);

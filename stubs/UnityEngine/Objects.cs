@@ -44,7 +44,7 @@ namespace UnityEngine
         }
 
         /// <summary>The components of this type on active objects.</summary>
-        public static T[] FindObjectsOfType<T>() where T : Object => Engine.objects.Where(Engine.Live).SelectMany(o => o.components.OfType<T>()).ToArray();
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.Components<T>().ToArray();
 
         public static void DontDestroyOnLoad(Object target)
         {

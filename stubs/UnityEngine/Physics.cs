@@ -110,7 +110,7 @@ namespace UnityEngine
             return enter <= exit;
         }
 
-        static List<Collider2D> Colliders() => Engine.objects.Where(Engine.Live).SelectMany(o => o.components.OfType<Collider2D>()).Where(c => c.enabled && !c.destroyed).ToList();
+        static List<Collider2D> Colliders() => Engine.Components<Collider2D>().Where(c => c.enabled).ToList();
 
         static bool Overlap(Collider2D a, Collider2D b)
         {
@@ -127,7 +127,7 @@ namespace UnityEngine
             var bodyOf = all.ToDictionary(c => c, c => c.attachedRigidbody);
             List<Collider2D> solids = all.Where(c => !c.isTrigger && bodyOf[c] == null).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
-            foreach (Rigidbody2D body in Engine.objects.Where(Engine.Live).SelectMany(o => o.components.OfType<Rigidbody2D>()).ToList())
+            foreach (Rigidbody2D body in Engine.Components<Rigidbody2D>())
             {
                 body.velocity += (gravity * body.gravityScale + body.force / body.mass) * dt;
                 body.velocity *= 1f / (1f + dt * body.drag);

@@ -26,6 +26,9 @@ public class ControlsSceneController : MonoBehaviour
             keyControls.SetActive(true);
             touchControls.SetActive(false);
         }
+        // Blocks input for 0.18 s so the press that opened this scene is not taken as a choice here.
+        pauseSelector = true;
+        Invoke("UnpauseSelector", 0.18f);
     }
     void Update()
     {

@@ -18,6 +18,7 @@ public class DemonController : MonoBehaviour, IDam, IStopHunt
     private bool isWalking;
     private bool huntOn = true;
     private bool isJumping;
+    private bool isDead;
     private Vector3 shootLoc;
 
     //Player Locators
@@ -145,12 +146,12 @@ public class DemonController : MonoBehaviour, IDam, IStopHunt
 
     public void Dam(float damageAmount, string typeOfDamage)
     {
-        // Has no dead guard, so hits after health reaches 0 can call EnemyDead again in the same
-        // frame.
         enemyHealth -= damageAmount;
         hitFx.Play();
-        if(enemyHealth <= 0)
+        // isDead guards against a second hit in the same frame scoring twice.
+        if(enemyHealth <= 0 && !isDead)
         {
+            isDead = true;
             EnemyDead();
         }
     }

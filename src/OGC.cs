@@ -35,6 +35,9 @@ public class OGC : MonoBehaviour
         // Cheats are stored as 1 for on; anything else counts as off.
         cheatsOn = PlayerPrefs.GetFloat("cheatsEnabled") == 1 ? true : false;
         cheatsIcon.SetActive(cheatsOn);
+        // Blocks input for 0.16 s so the press that opened this scene is not taken as a choice here.
+        pauseSelector = true;
+        Invoke("UnPauseSelector", 0.16f);
 
         // Is there a high score to be deleted?
         topScore = PlayerPrefs.GetFloat("topScore");

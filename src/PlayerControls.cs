@@ -236,8 +236,9 @@ public class PlayerControls : MonoBehaviour, IDam, IBulletBlocker
         // Clears the shoot gate at once so the faster rate applies to the next shot.
         isShooting = false;
         shootDelay = 0.15f;
-        // Each pickup schedules its own reset; SpecialsReset restores both speed and delay, so an
-        // earlier pickup's reset also ends a later one's effect early.
+        // SpecialsReset restores both speed and delay, so an earlier pickup's pending reset is
+        // cancelled to give this one its full 15 s.
+        CancelInvoke("SpecialsReset");
         Invoke("SpecialsReset", 15f);
     }
 
@@ -245,6 +246,7 @@ public class PlayerControls : MonoBehaviour, IDam, IBulletBlocker
     {
         moveSpeed = 12.0f;
         shootDelay = 0.4f;
+        CancelInvoke("SpecialsReset");
         Invoke("SpecialsReset", 15f);
     }
 

@@ -65,6 +65,9 @@ public class SoundSettingsController : MonoBehaviour {
 		musicLevel = PlayerPrefs.GetFloat ("volumeMusic");
 		ShowSFXLevel ();
 		ShowMusicLevel ();
+		// Blocks input for 0.16 s so the press that opened this scene is not taken as a choice here.
+		pauseSelector = true;
+		Invoke ("UnPauseSelector", .16f);
 	}
 	
 	void Update () {

@@ -152,7 +152,10 @@ public class MenuTests : GameTest
         Start("Options");
         PlayerPrefs.SetFloat("beatGame", 1f);
         PlayerPrefs.SetFloat("topScore", 5000f);
-        Play(0.2f);
+        // The press that opened the scene, still held, chooses nothing.
+        Hold("Submit", 1f, 0.1f);
+        Assert.Equal("Options", Scene);
+        Play(0.1f);
         Assert.Null(Find("CheatsIcon"));
         Press("Vertical", -1f);
         Press("Submit");
@@ -234,7 +237,8 @@ public class MenuTests : GameTest
     {
         Start("SoundOptions");
         PlayerPrefs.SetFloat("volumeSFX", 4f);
-        Play(0.2f);
+        Hold("Submit", 1f, 0.1f);
+        Play(0.1f);
         Assert.NotNull(Find("sfx4"));
         Assert.Null(Find("sfx5"));
         Assert.Null(Find("m1"));
@@ -281,6 +285,7 @@ public class MenuTests : GameTest
     public void ControlsScreen()
     {
         Start("Controls");
+        Hold("Submit", 1f, 0.1f);
         Play(0.1f);
         Assert.NotNull(Find("TouchControls"));
         Assert.Null(Find("KeyControls"));
@@ -314,6 +319,8 @@ public class MenuTests : GameTest
     public void Credits()
     {
         Start("Credits");
+        Hold("Submit", 1f, 0.1f);
+        Assert.Equal("Credits", Scene);
         Play(0.1f);
         Find("Credits").SendMessage("GoToWebsite");
         Assert.Equal(1f, Saved("beatGame"));

@@ -140,6 +140,9 @@ namespace UnityEngine
         /// <summary>Calls the named method of this script, private ones too, after time seconds of game time.</summary>
         public void Invoke(string methodName, float time) => Engine.timers.Add((Time.time + time, this, methodName));
 
+        /// <summary>Drops this script's pending Invoke calls of that method.</summary>
+        public void CancelInvoke(string methodName) => Engine.timers.RemoveAll(t => t.target == this && t.method == methodName);
+
         /// <summary>Runs the routine up to its first yield now, then on from each WaitForSeconds.</summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {

@@ -188,7 +188,7 @@ public class PlayerControls : MonoBehaviour, IDam, IBulletBlocker
                 bulletOffset = new Vector2(playerTrans.position.x - 0.3f, playerTrans.position.y - 0.35f);
                 aimAt = new Vector2(playerTrans.position.x - 1.3f, playerTrans.position.y - 0.35f);
             }
-            GameObject newBullet = Instantiate(bulletPrefab, bulletOffset, playerTrans.rotation) as GameObject;
+            GameObject newBullet = Instantiate(bulletPrefab, bulletOffset, playerTrans.rotation);
             // Direction is 1.0 unit forward, so the force is about 5200 in x with no vertical
             // part.
             newBullet.GetComponent<Rigidbody2D>().AddForce((aimAt - bulletOffset) * 5200);

@@ -20,7 +20,7 @@ public class BotController : MonoBehaviour, IStopHunt, ISquishable, IDam
     private Transform enemyPos;
     private float blinkStart;
     private Transform playerLoc;
-    private GameObject animPlayer;
+    private GameObject animEnemy;
     private bool isSquished;
     private float moveSpeed;
     public bool isDead;
@@ -31,7 +31,7 @@ public class BotController : MonoBehaviour, IStopHunt, ISquishable, IDam
         enemyRb = GetComponent<Rigidbody2D>();
         enemyPos = gameObject.GetComponent<Transform>();
         anim = GetComponentInChildren<Animator>();
-        animPlayer = transform.Find("AnimBot").gameObject;
+        animEnemy = transform.Find("AnimBot").gameObject;
         GetWalkTime();
     }
 
@@ -45,11 +45,11 @@ public class BotController : MonoBehaviour, IStopHunt, ISquishable, IDam
             anim.SetBool("isDead", true);
             // Layer 11 is the same layer the other enemies give their corpses.
             anim.gameObject.layer = 11;
-            animPlayer.AddComponent<Rigidbody2D>();
-            animPlayer.AddComponent<BoxCollider2D>();
-            animPlayer.GetComponent<BoxCollider2D>().size = new Vector2(1.0f, 0.75f);
-            animPlayer.GetComponent<BoxCollider2D>().offset = new Vector2(0.0f, -0.75f);
-            animPlayer.transform.parent = null;
+            animEnemy.AddComponent<Rigidbody2D>();
+            animEnemy.AddComponent<BoxCollider2D>();
+            animEnemy.GetComponent<BoxCollider2D>().size = new Vector2(1.0f, 0.75f);
+            animEnemy.GetComponent<BoxCollider2D>().offset = new Vector2(0.0f, -0.75f);
+            animEnemy.transform.parent = null;
             Destroy(this.gameObject);
         }
     }

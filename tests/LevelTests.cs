@@ -5,17 +5,18 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 to 11 of shared/jobs.md, played in the host's Level1.
+/// The level: the player, the enemies, death, the countdown, pause, pickups and hazards, played in
+/// the host's Level1.
 /// </summary>
 public class LevelTests : GameTest
 {
     // Enemies appear 2.1 s after the level starts; the elevator hands control back at 2 s.
-    const float Spawned2 = 2.2f;
+    const float EnemiesOut = 2.2f;
 
     static void StartLevel(string level = "Level1")
     {
         Start(level);
-        Play(Spawned2);
+        Play(EnemiesOut);
     }
 
     /// <summary>Nothing hurts the player from here on, so a long wait is not cut short by an enemy.</summary>
@@ -292,7 +293,7 @@ public class LevelTests : GameTest
         PlayerPrefs.SetFloat("topScore", 500f);
         PlayerPrefs.Save();
         Run.playerLives = 1;
-        Play(Spawned2);
+        Play(EnemiesOut);
         Hold("Fire", 1f, 1f);
         Hit("Player", 10f, "EnemyBullet");
         Play(0.1f);
@@ -371,7 +372,7 @@ public class LevelTests : GameTest
         PlayerPrefs.SetFloat("score", 500f);
         PlayerPrefs.SetFloat("lives", 3f);
         PlayerPrefs.SetFloat("level", 4f);
-        Play(Spawned2);
+        Play(EnemiesOut);
         Key("p");
         Key("l");
         Assert.Equal("Level5", Scene);

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 12 to 19 of shared/jobs.md: the menus, opened by name as the host does.
+/// The menus, opened by name as the host does.
 /// </summary>
 public class MenuTests : GameTest
 {
